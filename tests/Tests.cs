@@ -44,12 +44,12 @@ public class Tests
     public void MouseTurnsTheCameraOnlyWhileTheButtonIsHeld()
     {
         var (camera, _) = Program.Build(Assets, "sample");
-        (Input.keys, Input.axes) = ([], new() { ["Mouse X"] = 2 });
+        (Input.keys, Input.axes) = ([], new() { ["Mouse X"] = 9, ["Mouse Y"] = 9 });
         Engine.Frame();
         Input.keys = ["mouse 0"];
         Engine.Frame();
         Engine.Quit();
-        Assert.Equal(-0.174f, camera.transform.forward.X, 1e-3f);
+        Assert.Equal(-0.5f, camera.transform.forward.X, 1e-3f);
     }
 
     [Fact]
